@@ -222,6 +222,7 @@ public class BodyPartController : MonoBehaviour
 
         // active obj
         Part_Parent.SetActive(true);
+        StartCoroutine(Part_Explore_Delay(3));
        
         // Hide
         if (SpriteRenders_Hide.Length > 0)
