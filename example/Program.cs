@@ -125,7 +125,8 @@ public static class Commands
         return "{" + string.Join(" ", v.GetType().GetProperties().Select(p => p.Name + "=" + Format(p.GetValue(v)))) + "}";
     }
 
-    static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no object " + name);
+    /// <summary>An underscore in a name may stand for a space, as in Main_Camera.</summary>
+    static GameObject Find(string name) => GameObject.Find(name) ?? GameObject.Find(name.Replace('_', ' ')) ?? throw new ArgumentException("no object " + name);
 
     static Rigidbody2D Body(string name) => Find(name).GetComponent<Rigidbody2D>() ?? throw new ArgumentException("no Rigidbody2D on " + name);
 
