@@ -128,8 +128,8 @@ public class BikeTests
     public void LandingTiers(bool blood, float speed, string said)
     {
         string output = Play.Level("bike", blood, $"wait 0.1\ncollide Part1 Untagged 9 {speed}");
-        Assert.Equal(said == null ? "" : output, output);
-        if (said != null) Assert.Contains(said, output);
+        if (said == null) Assert.Equal("", output);
+        else Assert.Contains(said, output);
         Assert.Equal(speed > 30, GameManager.instance.isGameOver);
         Assert.Equal(blood && speed > 30 && speed <= 45, Play.Get<BodyPartControll_An>("Part1").isCutted && !Play.Get<BodyPartControll_An>("Part1").isExplorer);
         Assert.Equal("", Play.Do("collide Part2 Untagged 9 50"));

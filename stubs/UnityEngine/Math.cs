@@ -58,7 +58,7 @@ namespace UnityEngine
         internal static System.Random source = new System.Random();
 
         /// <summary>The upper bound is excluded.</summary>
-        public static int Range(int min, int max) => min < max ? source.Next(min, max) : min;
+        public static int Range(int min, int max) => source.Next(min, max);
 
         /// <summary>Both bounds are included.</summary>
         public static float Range(float min, float max) => min + (float)source.NextDouble() * (max - min);
