@@ -139,7 +139,7 @@ public class BodyPartController : MonoBehaviour
         {
             if (transform.parent.tag != "Finish")
             {
-                SoundManager.instance.sound(PlayerController.instance.Ahh_Clips[5]);
+                SoundManager.instance.sound(myClip);
             }
         }
 

@@ -656,7 +656,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	private void Co_LegLower (float _min, float _max) {
-		if (!isLeg_out_L || !isLeg_out_R || (isArm_out_L && isArm_out_R))
+		if (!isLeg_out_L || !isLeg_out_R || isMan_Alone)
 			return;
 
 		myJointAngleLimits.min = _min;

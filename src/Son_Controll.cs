@@ -12,8 +12,7 @@ public class Son_Controll : MonoBehaviour
     private bool isBreak = false;
     private void OnJointBreak2D(Joint2D brokenJoint)
     {
-        // isBreak becomes true only at the end of Delay_After_Break, so the guard holds from three
-        // seconds after the first break.
+        // After_Break sets isBreak, so the child is released only once.
         if (isBreak) return;
 
         print("SonControl _ Breaked");
@@ -25,6 +24,7 @@ public class Son_Controll : MonoBehaviour
     void After_Break()
     {
         print("SonControll _ after break");
+        isBreak = true;
         Sound_Random_Ahh_Clips();
         StartCoroutine(Delay_After_Break(3));
         // Gives the freed child normal weight and gravity.
@@ -43,7 +43,6 @@ public class Son_Controll : MonoBehaviour
             SoundManager.instance.sound(PlayerControll_An.instance.Ahh_Clips[6]);
         }
         // Ghe_roi then releases part 12 one second later, four seconds after the break.
-        isBreak = true;
         StartCoroutine(Ghe_roi());
     }
     private void OnCollisionEnter2D(Collision2D col)
@@ -76,6 +75,7 @@ public class Son_Controll : MonoBehaviour
 
     public void BabyOut()
     {
+        if (isBreak) return;
         GetComponent<HingeJoint2D>().enabled = false;
         After_Break();
     }

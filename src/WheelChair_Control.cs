@@ -173,7 +173,7 @@ public class WheelChair_Control : MonoBehaviour {
 			case 9:
 				bodyList [9].Cut_Out ();
 				bodyList [9].myHingeJoints [0].enabled = false;
-				bodyList [10].myHingeJoints [1].enabled = false;
+				bodyList [9].myHingeJoints [1].enabled = false;
 				bodyList [11].mySpringJoints [1].enabled = false;
 				isLeg_out_R = true;	
 				checkCut_All_Arm_Leg ();
@@ -239,12 +239,14 @@ public class WheelChair_Control : MonoBehaviour {
 	/// </summary>
 	public void CheckCollision_To_Ground (float _myCoVel){
 		// For example, a speed of 50 takes this branch, 35 takes the next one, and 25 cuts a
-		// random limb only when isBlood is set. At 20 or below nothing happens, and in this top
-		// branch nothing happens when isBlood is set.
+		// random limb only when isBlood is set. At 20 or below nothing happens. With isBlood set,
+		// both upper branches cut part 1.
 		if(_myCoVel > 45){ // rơi xuống có vận tốc lớn hơn 
 			if (!isBlood) {
 				TouchEnemy_NoBloods (0);
 				GameManager.instance.ShowBlood_Created (bodyList [0].transform.position);
+			} else {
+				TouchEnemy (1);
 			}
 		}else if(_myCoVel > 30) {
 			if (isBlood) {

@@ -233,11 +233,10 @@ public class WheelsControl : MonoBehaviour {
 
 
     /// <summary>
-    /// Zeroes body spin only when neither lean was active at the last fixed step, because the On
-    /// flags it reads are refreshed in FixedUpdate, not by stopLean.
+    /// Zeroes body spin once neither lean is held; stopLean clears both before it calls this.
     /// </summary>
     private void stopRotate_after_Lean(){
-        if (leanForwardOn || leanBackOn)
+        if (leanForward || leanBack)
         {
             return;
         }

@@ -39,7 +39,7 @@ public class SegwayTests
         output = Play.Do("wait 0.2");
         Assert.StartsWith("sound: land", output);
         Assert.Equal(cut, Play.Get<BodyPartController>("Foot_R").isCutted || Play.Get<BodyPartController>("LegLower_R").isCutted);
-        Assert.Equal(cut, output.Contains("sound: ahh5"));
+        Assert.Equal(cut, output.Contains("sound: ahh"));
     }
 
     [Fact]
@@ -93,7 +93,7 @@ public class SegwayTests
     public void HitsWithBloodCutPartsAndTheHeadEndsTheGame()
     {
         string output = Play.Level("segway", true, "wait 0.5\ntrigger LegLower_L Enemy\nwait 0.3\ntrigger LegLower_L Enemy");
-        Assert.Equal("sound: ahh5\n", output);
+        Assert.Equal("sound: ahh2\n", output);
         Assert.True(Play.Get<BodyPartController>("LegLower_L").isCutted);
         Assert.False(GameManager.instance.isGameOver);
         Assert.Equal("Player", Play.Obj("LegLower_L").transform.parent.name);

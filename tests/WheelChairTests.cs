@@ -57,7 +57,7 @@ public class WheelChairTests
     }
 
     [Theory]
-    [InlineData(true, 46, false)]
+    [InlineData(true, 46, true)]
     [InlineData(true, 45, true)]
     [InlineData(true, 30, false)]
     [InlineData(false, 31, true)]
@@ -89,6 +89,7 @@ public class WheelChairTests
         Assert.False(Part(11).mySpringJoints[0].enabled);
         Play.Do("send WheelChair TouchEnemy 9");
         Assert.True(GameManager.instance.isGameOver);
+        Assert.False(Part(9).myHingeJoints[1].enabled);
         Assert.False(Part(15).mySpringJoints[0].enabled);
     }
 }
