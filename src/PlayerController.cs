@@ -1,6 +1,4 @@
-using System
-.Collections
-.Generic;
+using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
@@ -465,7 +463,7 @@ public class PlayerController : MonoBehaviour {
 			
 			// Pitch grows linearly up to a maximum of 3. For example, 350 deg/s gives 350/700*3 =
 			// 1.5, and 1400 deg/s gives 6, which is clamped to 3.
-			float _pitch = Mathf.Abs (_angleRotation) / (700) * 3;
+			float _pitch = Mathf.Abs (_angleRotation) / 700 * 3;
 			_pitch = Mathf.Clamp (_pitch, 0, 3);
 			
 			GetComponent<AudioSource> ().pitch = _pitch;
@@ -474,7 +472,7 @@ public class PlayerController : MonoBehaviour {
 
 	private void OnUpdate_Check_Touch_TheGround () {
 		
-		if (!isJumping & !isGrounded) {
+		if (!isJumping && !isGrounded) {
 			isJumping = true;
 			time_After_Jumping = Time.time;
 		}
@@ -503,7 +501,7 @@ public class PlayerController : MonoBehaviour {
 		// total push depends on frame rate. Left gives +1 on Vector3.left, and right reverses it.
 		float _dir = isLeft_Not_Grounded ? 1 : -1;
 
-		GetComponent<Rigidbody2D> ().AddForce (Vector3.left * (Force_Impulse_Not_Grounded) * _dir, ForceMode2D.Impulse);
+		GetComponent<Rigidbody2D> ().AddForce (Vector3.left * Force_Impulse_Not_Grounded * _dir, ForceMode2D.Impulse);
 		
 	}
 
