@@ -178,7 +178,7 @@ public class BodyPartController : MonoBehaviour
     {
         // For example, ID 8 gets Ahh_Clips[4] and ID 7 gets Ahh_Clips[1], while any unlisted ID
         // such as 10 or 13 falls through to Ahh_Clips[0].
-        if ((ID == 0 || ID == 1))
+        if (ID == 0 || ID == 1)
         {
             myClip = PlayerController.instance.Ahh_Clips[5];
         }
