@@ -219,13 +219,13 @@ public class JiangShi_Control : MonoBehaviour
             {
                 // Torque grows with the tilt. At 310° it is half of Speed_AutoStand. At 265° it is
                 // the full value.
-                float _speed_plus = (Speed_AutoStand * (355 - transform.eulerAngles.z) / 90);
+                float _speed_plus = Speed_AutoStand * (355 - transform.eulerAngles.z) / 90;
                 GetComponent<Rigidbody2D>().AddTorque(_speed_plus ,ForceMode2D.Impulse);
             }
             else if (transform.eulerAngles.z < 190 && transform.eulerAngles.z > 5)
             {
                 // At 95° it is half of Speed_AutoStand. Between 190° and 260° nothing is applied.
-                float _speed_plus = (Speed_AutoStand * (transform.eulerAngles.z) / 190);
+                float _speed_plus = Speed_AutoStand * transform.eulerAngles.z / 190;
                 GetComponent<Rigidbody2D>().AddTorque(-_speed_plus, ForceMode2D.Impulse);
             } else if (transform.eulerAngles.z > 358 || transform.eulerAngles.z < 2)
             {
