@@ -211,7 +211,7 @@ public class WheelChair_Control : MonoBehaviour {
 
 
 	/// <summary>
-	/// /// khi có trường hợp: nạn nhân thoát khỏi wheelchair
+	/// khi có trường hợp: nạn nhân thoát khỏi wheelchair
 	/// </summary>
 	private void Get_Man_Alone(){
 		print ("get man alone");
@@ -256,7 +256,8 @@ public class WheelChair_Control : MonoBehaviour {
 				GameManager.instance.ShowBlood_Created (bodyList [0].transform.position);
 			}
 		}else if(_myCoVel > 20f && isBlood){
-			Random_TouchEnemy ();			}
+			Random_TouchEnemy ();
+		}
 	}
 
 
